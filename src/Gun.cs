@@ -442,7 +442,7 @@ public class Gun : MonoBehaviour
 	public void Zoom()
 	{
 		zoomIndex = 1;
-		ScreenManager.GetChild("HudPanel", "Scope").GetComponentInChildren<Slider>().value = (float)zoomIndex;
+		ScreenManager.GetChild("HudPanel", "Scope").GetComponentInChildren<Slider>(true).value = (float)zoomIndex;
 		zoom = true;
 		ScreenManager.GetChild("HudPanel", "Scope").SetActive(true);
 	}

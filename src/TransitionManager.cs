@@ -1827,7 +1827,7 @@ public class TransitionManager : MonoBehaviour
     {
         GameObject defaultControl = ScreenManager.SetActive("Canvas", "LoadingPanel");
         defaultControl.GetComponent<Loading>().sceneName = PlayerPrefs.GetString("SceneName");
-        defaultControl.GetComponent<Loading>().Release("SceneName");
+        defaultControl.GetComponent<Loading>().Release(PlayerPrefs.GetString("SceneName"));
     }
 
 
