@@ -75,9 +75,10 @@ namespace UnityEngine
 						Call(m, "Start", null);
 					}
 				}
-				foreach (MonoBehaviour m in all)
+				// A behaviour shown during the Update pass gets its first Update next frame.
+				foreach (MonoBehaviour m in all.FindAll(b => b.started && b.enabled && Live(b)))
 				{
-					if (m.started && m.enabled && Live(m))
+					if (m.enabled && Live(m))
 					{
 						Call(m, "Update", null);
 					}
