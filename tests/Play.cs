@@ -16,7 +16,7 @@ public static class Play
 
 	static Play()
 	{
-		PlayerPrefs.Path = Path.Combine(Path.GetTempPath(), "duck-hunt-tests.prefs");
+		PlayerPrefs.Path = Path.Combine(AppContext.BaseDirectory, "tests.prefs");
 		Scenes.Register();
 	}
 
