@@ -757,7 +757,7 @@ public class TransitionManager : MonoBehaviour
                     else
                     {
                         GameObject defaultControl = ScreenManager.SetActive("Canvas", PlayerPrefs.GetString("SceneName") == "WaveMode" ? "SelectWavePanel" : "SelectInfinityPanel");
-                        defaultControl.GetComponent<Escape>().goBackPanel = "BagPanel";
+                        defaultControl.GetComponent<Escape>().goBackPanel = "BagPurchasePanel";
                     }
                 }
             }
@@ -834,7 +834,7 @@ public class TransitionManager : MonoBehaviour
                     else
                     {
                         GameObject defaultControl = ScreenManager.SetActive("Canvas", PlayerPrefs.GetString("SceneName") == "WaveMode" ? "SelectWavePanel" : "SelectInfinityPanel");
-                        defaultControl.GetComponent<Escape>().goBackPanel = "BagPanel";
+                        defaultControl.GetComponent<Escape>().goBackPanel = "BagPurchasePanel";
                     }
                 }
             }
@@ -911,7 +911,7 @@ public class TransitionManager : MonoBehaviour
                     else
                     {
                         GameObject defaultControl = ScreenManager.SetActive("Canvas", PlayerPrefs.GetString("SceneName") == "WaveMode" ? "SelectWavePanel" : "SelectInfinityPanel");
-                        defaultControl.GetComponent<Escape>().goBackPanel = "BagPanel";
+                        defaultControl.GetComponent<Escape>().goBackPanel = "BagPurchasePanel";
                     }
                 }
             }
@@ -988,7 +988,7 @@ public class TransitionManager : MonoBehaviour
                     else
                     {
                         GameObject defaultControl = ScreenManager.SetActive("Canvas", PlayerPrefs.GetString("SceneName") == "WaveMode" ? "SelectWavePanel" : "SelectInfinityPanel");
-                        defaultControl.GetComponent<Escape>().goBackPanel = "BagPanel";
+                        defaultControl.GetComponent<Escape>().goBackPanel = "BagPurchasePanel";
                     }
                 }
             }
@@ -1065,7 +1065,7 @@ public class TransitionManager : MonoBehaviour
                     else
                     {
                         GameObject defaultControl = ScreenManager.SetActive("Canvas", PlayerPrefs.GetString("SceneName") == "WaveMode" ? "SelectWavePanel" : "SelectInfinityPanel");
-                        defaultControl.GetComponent<Escape>().goBackPanel = "BagPanel";
+                        defaultControl.GetComponent<Escape>().goBackPanel = "BagPurchasePanel";
                     }
                 }
             }

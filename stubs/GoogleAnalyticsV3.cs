@@ -7,7 +7,13 @@ public class GoogleAnalyticsV3 : MonoBehaviour
 
 	void Awake()
 	{
+		if (instance)
+		{
+			Destroy(gameObject);
+			return;
+		}
 		instance = this;
+		DontDestroyOnLoad(gameObject);
 	}
 
 	public void LogScreen(string title)
