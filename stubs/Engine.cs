@@ -24,22 +24,19 @@ namespace UnityEngine
 			internal MonoBehaviour owner;
 			internal string method;
 			internal double due;
-			internal float rate;
 			internal long n = seq++;
 
-			internal Inv(MonoBehaviour owner, string method, double due, float rate)
+			internal Inv(MonoBehaviour owner, string method, double due)
 			{
 				this.owner = owner;
 				this.method = method;
 				this.due = due;
-				this.rate = rate;
 			}
 		}
 
 		// Runs one frame of the given real length.
 		public static void RunFrame(float seconds)
 		{
-			Time.unscaledDeltaTime = seconds;
 			Time.deltaTime = seconds * Time.timeScale;
 			Time.now += Time.deltaTime;
 			Time.frameCount++;
@@ -129,14 +126,7 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				if (i.rate > 0f)
-				{
-					i.due += i.rate;
-				}
-				else
-				{
-					invokes.Remove(i);
-				}
+				invokes.Remove(i);
 				if (!i.owner.destroyed && !Call(i.owner, i.method, null))
 				{
 					Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.method + " couldn't be called.");
@@ -372,7 +362,6 @@ namespace UnityEngine
 		}
 
 		public static float deltaTime { get; internal set; }
-		public static float unscaledDeltaTime { get; internal set; }
 		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; internal set; }
 	}
@@ -402,11 +391,6 @@ namespace UnityEngine
 		}
 
 		public static bool GetKeyDown(KeyCode key)
-		{
-			return keys.Contains(key);
-		}
-
-		public static bool GetKey(KeyCode key)
 		{
 			return keys.Contains(key);
 		}

@@ -26,7 +26,6 @@ namespace UnityEngine
 	// Keeps only the timing of clips: a clip plays for its length of game time.
 	public class Animation : Behaviour
 	{
-		public AnimationClip clip;
 		Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		List<(AnimationState s, double start, double end)> plan = new List<(AnimationState, double, double)>();
 
@@ -45,11 +44,6 @@ namespace UnityEngine
 		public AnimationState this[string name]
 		{
 			get { return states.TryGetValue(name, out AnimationState s) ? s : null; }
-		}
-
-		public bool Play()
-		{
-			return clip != null && Play(clip.name);
 		}
 
 		public bool Play(string animation)
@@ -82,16 +76,6 @@ namespace UnityEngine
 		public bool IsPlaying(string name)
 		{
 			return plan.Exists(p => p.s.name == name && p.start <= Time.now && Time.now < p.end);
-		}
-
-		public bool isPlaying
-		{
-			get { return plan.Exists(p => p.start <= Time.now && Time.now < p.end); }
-		}
-
-		public void Stop()
-		{
-			plan.Clear();
 		}
 	}
 
@@ -129,14 +113,9 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f;
-		public bool loop, mute;
-		public bool isPlaying { get { return false; } }
 
 		public void Play() { }
-		public void Stop() { }
 		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}
 
 	public static class AudioListener
@@ -180,9 +159,7 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.Out.WriteLine(message); }
-		public static void LogWarning(object message) { Console.Out.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.Out.WriteLine("Error: " + message); }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 	}
 
@@ -195,16 +172,6 @@ namespace UnityEngine
 		{
 			this.header = header;
 		}
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public class SerializeField : Attribute
-	{
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public class HideInInspector : Attribute
-	{
 	}
 
 	public static class Application
@@ -253,21 +220,14 @@ namespace UnityEngine
 			return D.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
 		}
 
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			return D.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-		}
-
 		public static string GetString(string key, string defaultValue = "")
 		{
 			return D.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
 		}
 
 		public static void SetInt(string key, int value) { D[key] = value; }
-		public static void SetFloat(string key, float value) { D[key] = value; }
 		public static void SetString(string key, string value) { D[key] = value ?? ""; }
 		public static bool HasKey(string key) { return D.ContainsKey(key); }
-		public static void DeleteKey(string key) { D.Remove(key); }
 		public static void DeleteAll() { data = new Dictionary<string, object>(); }
 
 		// One line a key: type, key and value, split by tabs.

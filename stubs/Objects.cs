@@ -58,24 +58,9 @@ namespace UnityEngine
 			return (Object)MemberwiseClone();
 		}
 
-		public static Object Instantiate(Object original)
-		{
-			return Engine.Clone(original, null, null);
-		}
-
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			return Engine.Clone(original, position, rotation);
-		}
-
-		public static T Instantiate<T>(T original) where T : Object
-		{
-			return (T)Engine.Clone(original, null, null);
-		}
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-		{
-			return (T)Engine.Clone(original, position, rotation);
 		}
 
 		// Takes effect at the end of the frame (or once the delay has passed).
@@ -87,11 +72,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static void DestroyImmediate(Object obj)
-		{
-			Engine.DestroyNow(obj);
-		}
-
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject g = target as GameObject ?? (target as Component)?.gameObject;
@@ -101,18 +81,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			foreach (GameObject g in Engine.objects)
-			{
-				T c = g.activeInHierarchy ? g.GetComponent<T>() : null;
-				if (c != null)
-				{
-					return c;
-				}
-			}
-			return null;
-		}
 	}
 
 	public class GameObject : Object
@@ -277,11 +245,6 @@ namespace UnityEngine
 			return all.Length > 0 ? all[0] : null;
 		}
 
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			return FindWithTag(tag);
-		}
-
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			return Engine.objects.FindAll(g => g.tag == tag && g.activeInHierarchy).ToArray();
@@ -329,11 +292,6 @@ namespace UnityEngine
 			return go.GetComponent<T>();
 		}
 
-		public T[] GetComponents<T>()
-		{
-			return go.GetComponents<T>();
-		}
-
 		public T GetComponentInChildren<T>(bool includeInactive = false)
 		{
 			return go.GetComponentInChildren<T>(includeInactive);
@@ -359,10 +317,6 @@ namespace UnityEngine
 	{
 		public bool enabled { get; set; } = true;
 
-		public bool isActiveAndEnabled
-		{
-			get { return enabled && go.activeInHierarchy; }
-		}
 	}
 
 	// Base of game scripts; the frame finds their messages by name.
@@ -382,27 +336,7 @@ namespace UnityEngine
 
 		public void Invoke(string methodName, float time)
 		{
-			Engine.invokes.Add(new Engine.Inv(this, methodName, Time.now + time, 0f));
-		}
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			Engine.invokes.Add(new Engine.Inv(this, methodName, Time.now + time, repeatRate));
-		}
-
-		public void CancelInvoke()
-		{
-			Engine.invokes.RemoveAll(i => i.owner == this);
-		}
-
-		public void CancelInvoke(string methodName)
-		{
-			Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return Engine.invokes.Exists(i => i.owner == this && i.method == methodName);
+			Engine.invokes.Add(new Engine.Inv(this, methodName, Time.now + time));
 		}
 
 		// Runs at once up to the first yield.
@@ -419,15 +353,6 @@ namespace UnityEngine
 			return co;
 		}
 
-		public void StopCoroutine(Coroutine routine)
-		{
-			Engine.routines.Remove(routine);
-		}
-
-		public void StopAllCoroutines()
-		{
-			Engine.routines.RemoveAll(r => r.owner == this);
-		}
 	}
 
 	public sealed class Coroutine
@@ -449,7 +374,7 @@ namespace UnityEngine
 	}
 
 	// Position and rotation in the hierarchy; there is no scale.
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform par;
 		internal List<Transform> children = new List<Transform>();
@@ -488,18 +413,6 @@ namespace UnityEngine
 			set { localRotation = par == null ? value : Quaternion.Inverse(par.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
-		}
-
-		public Vector3 localEulerAngles
-		{
-			get { return localRotation.eulerAngles; }
-			set { localRotation = Quaternion.Euler(value); }
-		}
-
 		public Vector3 forward
 		{
 			get { return rotation * Vector3.forward; }
@@ -535,19 +448,10 @@ namespace UnityEngine
 			return par == null ? 0 : par.children.IndexOf(this);
 		}
 
-		// A direct child by name, inactive ones too; "a/b" walks down.
+		// A direct child by name, inactive ones too.
 		public Transform Find(string n)
 		{
-			Transform t = this;
-			foreach (string part in n.Split('/'))
-			{
-				t = t.children.Find(c => c.name == part);
-				if (t == null)
-				{
-					return null;
-				}
-			}
-			return t;
+			return children.Find(c => c.name == n);
 		}
 
 		public void LookAt(Transform target)
@@ -570,20 +474,6 @@ namespace UnityEngine
 			localRotation = localRotation * Quaternion.Euler(x, y, z);
 		}
 
-		public void Rotate(Vector3 euler)
-		{
-			Rotate(euler.x, euler.y, euler.z);
-		}
-
-		public void Translate(Vector3 v)
-		{
-			position += rotation * v;
-		}
-
-		public IEnumerator GetEnumerator()
-		{
-			return children.ToArray().GetEnumerator();
-		}
 	}
 
 	// UI rectangle; a separate component beside the Transform.

@@ -41,7 +41,6 @@ namespace UnityEngine
 		public Collider collider { get; internal set; }
 		public Transform transform { get { return collider.transform; } }
 		public GameObject gameObject { get { return collider.gameObject; } }
-		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
 	}
 
 	public struct Ray
@@ -115,11 +114,6 @@ namespace UnityEngine
 				}
 			}
 			return found;
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity)
-		{
-			return Raycast(origin, direction, out RaycastHit hit, maxDistance);
 		}
 
 		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance = Mathf.Infinity)

@@ -18,7 +18,7 @@ public class HuntTests
 		KillAll();
 		Assert.Equal(30, Play.Coins);
 		Assert.Equal(1, PlayerPrefs.GetInt("LastLevelUnlocked"));
-		Assert.Equal("30", player.seasonCompletedMessage.transform.Find("Body/Coins/Value").GetComponent<Text>().text);
+		Assert.Equal("30", player.seasonCompletedMessage.transform.GetChild(1).GetChild(2).GetChild(1).GetComponent<Text>().text);
 		Assert.False(player.waves[0].activeSelf);
 		Assert.True(player.waves[1].activeSelf);
 		Assert.Equal(5, Variable.Target);

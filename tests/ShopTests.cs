@@ -272,7 +272,8 @@ public class ShopTests
 	public void ButtonsWithoutTransitionOrClickSoundDoNothing()
 	{
 		Play.Menu();
-		Object.DestroyImmediate(Play.Find("CoinsPlusButton").GetComponent<ButtonTransition>());
+		Object.Destroy(Play.Find("CoinsPlusButton").GetComponent<ButtonTransition>());
+		Engine.RunFrame(Host.Frame);
 		Assert.Contains("CoinsPlusButton GameObject has no ButtonTransition Component attached!", Said("CoinsPlusButton"));
 		GameObject energy = Play.Find("EnergyPlusButton");
 		energy.GetComponent<ButtonTransition>().clickAudio = null;
