@@ -20,6 +20,14 @@ public class MenuTests
 		Assert.Equal("MainMenuPanel", Play.Screen);
 		Play.Key(KeyCode.Escape);
 		Assert.Equal("ExitPanel", Play.Screen);
+
+		Play.Hunt("WaveMode", 0);
+		Play.Click("PauseButton");
+		Play.Click("GetCartridgesButton");
+		Play.Key(KeyCode.Escape);
+		Assert.Equal("BagPurchasePanel", Play.Screen);
+		Play.Click("BackButton");
+		Assert.Equal("PausedPanel", Play.Screen);
 	}
 
 	[Fact]
