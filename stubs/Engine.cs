@@ -254,7 +254,7 @@ namespace UnityEngine
 		}
 
 		// Copies a GameObject (or a component's GameObject) with its children and components.
-		internal static Object Clone(Object original, Vector3? pos, Quaternion? rot)
+		internal static Object Clone(Object original, Vector3 pos, Quaternion rot)
 		{
 			if (!original)
 			{
@@ -269,8 +269,8 @@ namespace UnityEngine
 			var made = new List<Component>();
 			GameObject g = CloneTree(src, null, map, made);
 			g.name = src.name + "(Clone)";
-			g.transform.localPosition = pos ?? src.transform.position;
-			g.transform.localRotation = rot ?? src.transform.rotation;
+			g.transform.localPosition = pos;
+			g.transform.localRotation = rot;
 			foreach (Component c in made)
 			{
 				Remap(c, map);
