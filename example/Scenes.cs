@@ -196,6 +196,7 @@ public static class Scenes
 		}
 
 		GameObject exit = Panel("ExitPanel", true);
+		exit.GetComponent<Escape>().goBackPanel = "MainMenuPanel";
 		Btn(exit, "YesButton");
 		Btn(exit, "NoButton");
 

@@ -8,12 +8,13 @@ public class MenuTests
 	public void NavigationFollowsTheBackTargetsTheButtonsSet()
 	{
 		Play.Menu();
+		Play.Key(KeyCode.Escape);
+		Assert.Equal("ExitPanel", Play.Screen);
+		Play.Key(KeyCode.Escape);
+		Assert.Equal("MainMenuPanel", Play.Screen);
 		Play.Click("StartButton");
 		Assert.Equal("SelectModePanel", Play.Screen);
 		Play.Click("BackButton");
-		Assert.Equal("MainMenuPanel", Play.Screen);
-		Play.Click("ExitButton");
-		Play.Key(KeyCode.Escape);
 		Assert.Equal("MainMenuPanel", Play.Screen);
 		Play.Click("ExitButton");
 		Play.Click("NoButton");
