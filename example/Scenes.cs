@@ -493,6 +493,8 @@ public static class Scenes
 		gun1.specialCam = special;
 		gun2.specialCam = special;
 		manager.guns = new[] { gun1.gameObject, gun2.gameObject };
+		// The scope's slider spans the zoom levels that ZoomInButton and ZoomOutButton step through.
+		slider.maxValue = gun1.fovs.Length - 1;
 		Action(hud, "SpecialFireButton", () => manager.CurrentGun.SpecialFire());
 		Action(hud, "SwitchGunButton", manager.SwitchGun);
 		Action(stateCompleted, "NextStageButton", player.ProcessStates);

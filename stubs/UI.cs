@@ -85,14 +85,17 @@ namespace UnityEngine.UI
 		}
 
 		float v;
+		public float minValue;
+		public float maxValue = 1f;
 		public SliderEvent onValueChanged = new SliderEvent();
 
-		// Setting a new value fires onValueChanged.
+		// A new value is kept between minValue and maxValue; a change fires onValueChanged.
 		public float value
 		{
 			get { return v; }
 			set
 			{
+				value = Mathf.Clamp(value, minValue, maxValue);
 				if (v != value)
 				{
 					v = value;

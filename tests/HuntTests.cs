@@ -331,6 +331,10 @@ public class HuntTests
 			Play.Click("ZoomOutButton");
 		}
 		Assert.Equal(0, Play.Gun.ZoomIndex);
+		Host.Run("slide ZoomSlider 7");
+		Assert.Equal(3, Play.Gun.ZoomIndex);
+		Host.Run("slide ZoomSlider -1");
+		Assert.Equal(0, Play.Gun.ZoomIndex);
 	}
 
 	/// <summary>Kills every living duck, then waits out the 5 seconds before the outcome.</summary>
