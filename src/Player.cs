@@ -497,7 +497,7 @@ public class Player : MonoBehaviour
   private void StateCompleted()
   {
     DisplayStateCompletedMessage();
-    int lastStateUnlocked = PlayerPrefs.GetInt("LastStateUnlocked");
+    int lastStateUnlocked = PlayerPrefs.GetInt("LastStateUnlocked", 1);
     int nextStateIndex = PlayerPrefs.GetInt("StateIndex");
     if (nextStateIndex == lastStateUnlocked)
     {

@@ -50,10 +50,10 @@ public class HuntTests
 	[Fact]
 	public void EndlessGroupsWaitForTheWhistleAndAWonStageLeadsToTheNext()
 	{
-		Player player = Play.Hunt("InfinityMode", 2);
+		Player player = Play.Hunt("InfinityMode", 1);
 		DuckManager manager = Play.Find("DuckManager").GetComponent<DuckManager>();
-		Route route = Play.Find("Routes (2)").GetComponent<Route>();
-		Assert.Equal(Play.Find("PlayerPosition 2").transform.position, player.transform.position);
+		Route route = Play.Find("Routes (1)").GetComponent<Route>();
+		Assert.Equal(Play.Find("PlayerPosition 1").transform.position, player.transform.position);
 		Assert.Same(route.positions[1], manager.routes[1]);
 		Assert.Same(route.positions[2], manager.lake);
 		GameObject group = GameObject.FindWithTag("Group");
@@ -76,14 +76,13 @@ public class HuntTests
 		Assert.NotSame(group, GameObject.FindWithTag("Group"));
 		Assert.True(whistle.interactable);
 
-		PlayerPrefs.SetInt("LastStateUnlocked", 2);
 		Variable.Target = 4;
 		Living()[0].Die();
 		Host.Wait(5.2f);
-		Assert.Equal(3, PlayerPrefs.GetInt("LastStateUnlocked"));
-		Assert.Equal(3, PlayerPrefs.GetInt("StateIndex"));
+		Assert.Equal(2, PlayerPrefs.GetInt("LastStateUnlocked"));
+		Assert.Equal(2, PlayerPrefs.GetInt("StateIndex"));
 		Assert.Equal(40, Play.Coins);
-		Assert.Equal(Play.Find("PlayerPosition 3").transform.position, player.transform.position);
+		Assert.Equal(Play.Find("PlayerPosition 2").transform.position, player.transform.position);
 		Assert.True(player.stateCompletedMessage.activeSelf);
 		Play.Click("NextStageButton");
 		Assert.True(ScreenManager.Started);
