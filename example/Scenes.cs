@@ -157,7 +157,7 @@ public static class Scenes
 		return panel;
 	}
 
-	static void BagPanel (GameObject hunt)
+	static GameObject BagPanel (GameObject hunt)
 	{
 		GameObject panel = Panel("BagPurchasePanel", true);
 		ShopBag shop = panel.AddComponent<ShopBag>();
@@ -170,6 +170,7 @@ public static class Scenes
 		shop.nextBagButton = Btn(panel, "NextBagButton", panel);
 		shop.prevBagButton = Btn(panel, "PreviousBagButton", panel);
 		Btn(panel, "BackButton");
+		return panel;
 	}
 
 	static void MainMenu ()
@@ -210,12 +211,15 @@ public static class Scenes
 		stages.SetActive(true);
 		Btn(mode, "BackButton");
 
+		// In the endless mode the weapons' Next buttons bring up the bags, which start the hunt.
+		GameObject bags = BagPanel(hunt);
+		bags.AddComponent<Move>();
 		GameObject weapon1Confirm = Panel("SelectWeapon1ConfirmPanel", true);
 		Btn(weapon1Confirm, "Weapon1ConfirmButton");
 		Btn(weapon1Confirm, "Weapon1NextWeaponButton");
 		Btn(weapon1Confirm, "BackButton");
 		GameObject weapon1 = Panel("SelectWeapon1Panel", true);
-		Btn(weapon1, "Weapon1NextButton", hunt);
+		Btn(weapon1, "Weapon1NextButton", bags);
 		Btn(weapon1, "Weapon1NextWeaponButton");
 		UpgradeButton(weapon1, "Weapon1GripUpgradeButton", "Weapon1Grip", 3);
 		UpgradeButton(weapon1, "Weapon1RangeUpgradeButton", "Weapon1Range", 3);
@@ -225,7 +229,7 @@ public static class Scenes
 		Btn(weapon2Confirm, "Weapon2PreviousWeaponButton");
 		Btn(weapon2Confirm, "BackButton");
 		GameObject weapon2 = Panel("SelectWeapon2Panel", true);
-		Btn(weapon2, "Weapon2NextButton", hunt);
+		Btn(weapon2, "Weapon2NextButton", bags);
 		Btn(weapon2, "Weapon2PreviousWeaponButton");
 		UpgradeButton(weapon2, "Weapon2MagazineUpgradeButton", "Weapon2Magazine", 5);
 		UpgradeButton(weapon2, "Weapon2GripUpgradeButton", "Weapon2Grip", 5);
@@ -237,7 +241,6 @@ public static class Scenes
 		Btn(weapon2Locked, "BackButton");
 
 		WavePanel(hunt, "HuntButton");
-		BagPanel(hunt);
 		GameObject bagConfirm = Panel("BagConfirmPanel", true);
 		bagConfirm.AddComponent<BagManager>();
 		Btn(bagConfirm, "Bag1UpButton", bagConfirm);

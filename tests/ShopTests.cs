@@ -248,21 +248,36 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void NextButtonStartsTheEndlessHuntAfterTheMoveDelay()
+	public void NextButtonsBringUpTheBagsWhichStartTheEndlessHuntForOneEnergy()
 	{
 		Play.Menu();
+		Coins(200);
 		PlayerPrefs.SetInt("Map2Unlocked", 1);
 		PlayerPrefs.SetInt("Weapon1Unlocked", 1);
+		PlayerPrefs.SetInt("Weapon2Unlocked", 1);
+		PlayerPrefs.SetInt("LastLevelUnlocked", 4);
 		PlayerPrefs.SetInt("StateIndex", 1);
 		Play.Click("StartButton");
 		Play.Click("JungleButton");
 		Play.Click("Weapon1NextButton");
-		Assert.True(Shown("MovePanel"));
+		Assert.Equal("BagPurchasePanel", Play.Screen);
 		Assert.Equal(0, PlayerPrefs.GetInt("WeaponIndex"));
 		Assert.Equal(1000, PlayerPrefs.GetInt("Bag"));
-		Host.Wait(Play.Find("MovePanel").GetComponent<Move>().delay - 2 * Host.Frame);
+		Play.Click("BackButton");
+		Assert.Equal("SelectWeapon1Panel", Play.Screen);
+		Play.Click("Weapon1NextWeaponButton");
+		Play.Click("Weapon2NextButton");
+		Play.Click("Bag1BuyButton");
+		Assert.True(Shown("NoMoreEnergyPopup"));
+		Host.Wait(3f);
 		Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
-		Host.Wait(Host.Frame);
+		Assert.Equal("BagPurchasePanel", Play.Screen);
+
+		PlayerPrefs.SetInt("Energy", 1);
+		Play.Click("InactiveButton");
+		Play.Click("Bag1BuyButton");
+		Assert.Equal(0, PlayerPrefs.GetInt("Energy"));
+		Host.Wait(1f);
 		Assert.Equal("InfinityMode", SceneManager.GetActiveScene().name);
 		Host.Wait(Host.Frame);
 		Assert.Equal("GamePlay", Play.Screen);
