@@ -146,9 +146,13 @@ public class Gun : MonoBehaviour
 		if (prediction)
 		{
 			// Until both the bullet and the locked duck exist, this returns early and skips the
-			// crosshair colour update below.
+			// crosshair colour update below. Once the shot is fired without them, it ends.
 			if (!source || !target)
 			{
+				if (status > 0)
+				{
+					ExitPrediction();
+				}
 				return;
 			}
 			if (status == 1)
@@ -219,6 +223,9 @@ public class Gun : MonoBehaviour
 	public void ExitPrediction ()
 	{
 		prediction = false;
+		lockTarget = false;
+		status = 0;
+		Time.timeScale = 1f;
 		specialCam.SetActive(false);
 		specialCam.transform.parent = transform.parent;
 		// Child index 2 of the gun's parent is the camera's home pose; changing that hierarchy

@@ -188,6 +188,12 @@ public class HuntTests
 		Assert.False(duck.IsAlive);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(gun.specialCam.activeSelf);
+
+		Play.Hunt("WaveMode", 0);
+		Play.Click("SpecialFireButton");
+		Host.Wait(1f);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(Play.Gun.specialCam.activeSelf);
 	}
 
 	[Fact]
