@@ -449,7 +449,8 @@ public class Player : MonoBehaviour
     PlayerPrefs.SetInt("CURRENT_SCORE_KEY", 0);
 
     // The wave started is the one after the newest unlocked level, not after the level just
-    // played.
+    // played. Its index is saved so that winning it counts as that wave.
+    PlayerPrefs.SetInt("WaveIndex", lastLevelUnlocked);
     Invoke("StartWave" + (lastLevelUnlocked + 1), 0f);
     print("Season Completed Successfully!");
   }

@@ -22,6 +22,11 @@ public class HuntTests
 		Assert.False(player.waves[0].activeSelf);
 		Assert.True(player.waves[1].activeSelf);
 		Assert.Equal(5, Variable.Target);
+		Play.Click("PauseButton");
+		Play.Click("ResumeButton");
+		KillAll();
+		Assert.Equal(2, PlayerPrefs.GetInt("LastLevelUnlocked"));
+		Assert.True(player.waves[2].activeSelf);
 
 		player = Play.Hunt("WaveMode", 11);
 		KillAll();
