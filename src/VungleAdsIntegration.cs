@@ -42,10 +42,14 @@ public class VungleAdsIntegration : MonoBehaviour
 
   /// <summary>
   /// VideoCode, saved by ShowVideoAd, picks the reward. Code 0 pays the season coins held in
-  /// TempCoins a second time; code 1 grants 50 coins.
+  /// TempCoins a second time; code 1 grants 50 coins. A video closed before its end pays nothing.
   /// </summary>
   private void Vungle_onAdFinishedEvent(AdFinishedEventArgs obj)
   {
+    if (!obj.IsCompletedView)
+    {
+      return;
+    }
     int videoCode = PlayerPrefs.GetInt("VideoCode");
     if(videoCode == 0)
     {

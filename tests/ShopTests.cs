@@ -115,6 +115,10 @@ public class ShopTests
 		Assert.True(Shown("CoinsEarnedNotice"));
 		Host.Wait(2f);
 		Assert.False(Shown("CoinsEarnedNotice"));
+		Vungle.closeNext = true;
+		Play.Click("FreeCoinsVideoButton");
+		Assert.Equal(300, Play.Coins);
+		Assert.False(Shown("CoinsEarnedNotice"));
 
 		Button video = Play.Find("FreeCoinsVideoButton").GetComponent<Button>();
 		video.interactable = false;
