@@ -257,7 +257,8 @@ public class Duck : MonoBehaviour
                 Invoke("DisableKinematic", 0.15f);
             }
         }
-        else
+        // A living bird is brought down only by the ground or the water.
+        else if (isAlive == false || surface.transform.tag == "Terrain" || surface.transform.tag == "Water")
         {
             print("Else is called");
             Freeze();

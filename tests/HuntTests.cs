@@ -281,7 +281,8 @@ public class HuntTests
 		Host.Wait(5.1f);
 		Assert.True(ducks[1].gameObject.activeSelf);
 
-		// a lap of the loop takes about 22 seconds
+		// a living duck flies on past the crow; a lap of the loop takes about 22 seconds
+		Play.Find("Crow").transform.position = ducks[2].transform.position;
 		int arrivals = 0;
 		bool near = false;
 		for (float t = 0f; t < 50f; t += Host.Frame)
