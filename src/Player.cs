@@ -461,10 +461,15 @@ public class Player : MonoBehaviour
   }
 
   /// <summary>
-  /// Runs after the last wave: shows the final message and advances the unlock, capped at 11.
+  /// Runs after the last wave: banks the run coins and score, shows the final message and advances
+  /// the unlock, capped at 11.
   /// </summary>
   private void AllSeasonsCompleted()
   {
+    PlayerPrefs.SetInt("TOTAL_COIN_KEY", PlayerPrefs.GetInt("TOTAL_COIN_KEY") + PlayerPrefs.GetInt("CURRENT_COINS_KEY"));
+    PlayerPrefs.SetInt("TOTAL_SCORE_KEY", PlayerPrefs.GetInt("TOTAL_SCORE_KEY") + PlayerPrefs.GetInt("CURRENT_SCORE_KEY"));
+    PlayerPrefs.SetInt("CURRENT_COINS_KEY", 0);
+    PlayerPrefs.SetInt("CURRENT_SCORE_KEY", 0);
     DisplayAllSeasonsCompletedMessage();
     int lastLevelUnlocked = PlayerPrefs.GetInt("LastLevelUnlocked");
     int nextWaveIndex = PlayerPrefs.GetInt("WaveIndex");

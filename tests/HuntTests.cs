@@ -31,6 +31,8 @@ public class HuntTests
 		player = Play.Hunt("WaveMode", 11);
 		KillAll();
 		Assert.True(player.allSeasonsCompletedMessage.activeSelf);
+		Assert.Equal(250, Play.Coins);
+		Assert.Equal(0, PlayerPrefs.GetInt("CURRENT_COINS_KEY"));
 
 		player = Play.Hunt("WaveMode", 0);
 		player.AddTime(-118f);
