@@ -22,10 +22,10 @@ public class WaveUnlocking : MonoBehaviour
 
 		if (Input.GetKeyDown(KeyCode.F12))
 		{
-			// Writes MaxLevel + 1 (6) but does not call Reload, so the buttons keep their old look
-			// until something else sets reload.
+			// Writes MaxLevel + 1 (6).
 			PlayerPrefs.SetInt(DataList.LAST_LEVEL_UNLOCKED, MaxLevel + 1);
 			PlayerPrefs.Save();
+			Reload();
 		}
 
 		if (gameObject.activeSelf)

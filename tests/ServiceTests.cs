@@ -54,7 +54,7 @@ public class ServiceTests
 		Assert.False(Lock("Wave 10"));
 		Play.Key(KeyCode.F12);
 		Assert.Equal(6, PlayerPrefs.GetInt("LastLevelUnlocked"));
-		Assert.False(Lock("Wave 8"));
+		Assert.True(Lock("Wave 8"));
 		Play.Key(KeyCode.Delete);
 		Assert.Equal(0, Play.Coins);
 		Assert.False(PlayerPrefs.HasKey("LastLevelUnlocked"));
