@@ -34,6 +34,7 @@ public class Player : MonoBehaviour
     // Volume is stored as an int, so the listener only gets whole steps: 0 mutes and 1 is full.
     AudioListener.volume = PlayerPrefs.GetInt("Volume");
     Variable.Reset();
+    ActivityCrow.WarningCounter = 0;
     // Run coins and score start at zero. They move into the saved totals only when a season or
     // stage completes.
     PlayerPrefs.SetInt("CURRENT_COINS_KEY", 0);

@@ -48,6 +48,14 @@ public class HuntTests
 		Assert.False(ScreenManager.Started);
 
 		Play.Hunt("WaveMode", 0);
+		ActivityCrow.WarningCounter = 3;
+		PlayerPrefs.SetInt("Energy", 1);
+		Play.Click("PauseButton");
+		Play.Click("RestartButton");
+		Host.Wait(1f);
+		Assert.Equal(0, ActivityCrow.WarningCounter);
+
+		Play.Hunt("WaveMode", 0);
 		Play.Gun.bag = 0;
 		Fire(2);
 		Host.Wait(1f);
