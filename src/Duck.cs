@@ -182,7 +182,7 @@ public class Duck : MonoBehaviour
     {
         anim.Play(glideAnim.name);
         GetComponent<Rigidbody>().AddForce(transform.forward * 5);
-        Invoke("Falling", glideAnim.length * 1);
+        Invoke("Falling", glideAnim.length);
     }
 
     void Falling()

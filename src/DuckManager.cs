@@ -22,7 +22,7 @@ public class DuckManager : MonoBehaviour
 		else if (ScreenManager.Started && !GameObject.FindWithTag("Group"))
 		{
 			GameObject start = routes[Random.Range(0, routes.Length)];
-			current = (GameObject)Instantiate(groupPrefab, start.transform.position, start.transform.rotation);
+			current = Instantiate(groupPrefab, start.transform.position, start.transform.rotation);
 			Duck[] ducks = current.GetComponentsInChildren<Duck>();
 			for (int i = 0; i < ducks.Length; i++)
 			{

@@ -107,7 +107,6 @@ public class Gun : MonoBehaviour
 
 		if (Physics.Raycast(Camera.main.transform.position, Camera.main.transform.forward, out hit, range))
 		{
-			GameObject otherBody = hit.transform.root.gameObject;
 			GameObject otherPart = hit.transform.gameObject;
 
 			if (otherPart.tag == "Duck")
@@ -117,7 +116,7 @@ public class Gun : MonoBehaviour
 				lockTime += Time.deltaTime;
 				if (lockTime >= lockDelay)
 				{
-					locked = otherPart.GetComponent<Duck>().IsAlive ? true : false;
+					locked = otherPart.GetComponent<Duck>().IsAlive;
 					// lockTarget is raised by SpecialFire and is consumed only once the lock time
 					// is reached, freezing that duck as the bullet's target.
 					if (lockTarget)
@@ -256,13 +255,6 @@ public class Gun : MonoBehaviour
 				GUI.color = Color.white;
 			}
 		}
-		else
-		{
-			if (scope)
-			{
-				float size = Screen.height * 1.5f;
-			}
-		}
 
 		// Runs on every OnGUI event, which can be several times per frame, so the FOV blend speed
 		// depends on the GUI event rate.
@@ -306,8 +298,7 @@ public class Gun : MonoBehaviour
 
 			// During the slow-motion shot the special bullet is spawned and stored as source so
 			// the camera and prediction logic can follow it.
-			GameObject source = (GameObject) Instantiate(prediction ? specialBullet : primaryBullet, firingPosition.position, firingPosition.rotation);
-			this.source = source;
+			source = Instantiate(prediction ? specialBullet : primaryBullet, firingPosition.position, firingPosition.rotation);
 			// Lifetime is range divided by speed, e.g. range 50 at speed 100 gives 0.5 s.
 			Destroy(source, range / source.GetComponent<Bullet>().speed);
 
@@ -449,7 +440,7 @@ public class Gun : MonoBehaviour
 	public void Zoom()
 	{
 		zoomIndex = 1;
-		ScreenManager.GetChild("HudPanel", "Scope").GetComponentInChildren<Slider>(true).value = (float)zoomIndex;
+		ScreenManager.GetChild("HudPanel", "Scope").GetComponentInChildren<Slider>(true).value = zoomIndex;
 		zoom = true;
 		ScreenManager.GetChild("HudPanel", "Scope").SetActive(true);
 	}
@@ -458,7 +449,7 @@ public class Gun : MonoBehaviour
 	{
 		zoom = false;
 		zoomIndex = 0;
-		ScreenManager.GetChild("HudPanel", "Scope").GetComponentInChildren<Slider>().value = (float)zoomIndex;
+		ScreenManager.GetChild("HudPanel", "Scope").GetComponentInChildren<Slider>().value = zoomIndex;
 		ScreenManager.GetChild("HudPanel", "Scope").SetActive(false);
 	}
 

@@ -140,14 +140,12 @@ public class TransitionManager : MonoBehaviour
             int val = PlayerPrefs.GetInt("Volume");
             if (val == 0)
             {
-                ButtonTransition trans = control.GetComponent<ButtonTransition>();
                 control.GetComponent<Image>().sprite = transit.pressed;
                 AudioListener.volume = 1.0f;
                 PlayerPrefs.SetInt("Volume", 1);
             }
             else if (val == 1)
             {
-                ButtonTransition trans = control.GetComponent<ButtonTransition>();
                 control.GetComponent<Image>().sprite = transit.unpressed;
                 AudioListener.volume = 0.0f;
                 PlayerPrefs.SetInt("Volume", 0);
@@ -280,7 +278,6 @@ public class TransitionManager : MonoBehaviour
             }
             else
             {
-                string currentScreen = ScreenManager.Instance.CurrentScreen;
                 GameObject purchasedNote = ScreenManager.GetChild("Canvas", "NotEnoughCoinsPopup");
                 purchasedNote.SetActive(true);
 
@@ -652,7 +649,6 @@ public class TransitionManager : MonoBehaviour
                 PlayerPrefs.SetInt("BulletStock", currentBulletStock + cartridge.GetBulletsPurchased());
                 cartridge.Reset();
             
-                string currentScreen = ScreenManager.Instance.CurrentScreen;
                 GameObject notEnoughCoins = ScreenManager.GetChild("Canvas", "CartrigdesPurchasedPopup");
                 notEnoughCoins.SetActive(true);
             }
@@ -710,7 +706,6 @@ public class TransitionManager : MonoBehaviour
                         }
                         else
                         {
-                            string currentScreen = ScreenManager.Instance.CurrentScreen;
                             GameObject purchasedNote = ScreenManager.GetChild("Canvas", "NoMoreEnergyPopup");
                             purchasedNote.SetActive(true);
                         }
@@ -796,7 +791,6 @@ public class TransitionManager : MonoBehaviour
                         }
                         else
                         {
-                            string currentScreen = ScreenManager.Instance.CurrentScreen;
                             GameObject purchasedNote = ScreenManager.GetChild("Canvas", "NoMoreEnergyPopup");
                             purchasedNote.SetActive(true);
                         }
@@ -873,7 +867,6 @@ public class TransitionManager : MonoBehaviour
                         }
                         else
                         {
-                            string currentScreen = ScreenManager.Instance.CurrentScreen;
                             GameObject purchasedNote = ScreenManager.GetChild("Canvas", "NoMoreEnergyPopup");
                             purchasedNote.SetActive(true);
                         }
@@ -950,7 +943,6 @@ public class TransitionManager : MonoBehaviour
                         }
                         else
                         {
-                            string currentScreen = ScreenManager.Instance.CurrentScreen;
                             GameObject purchasedNote = ScreenManager.GetChild("Canvas", "NoMoreEnergyPopup");
                             purchasedNote.SetActive(true);
                         }
@@ -1027,7 +1019,6 @@ public class TransitionManager : MonoBehaviour
                         }
                         else
                         {
-                            string currentScreen = ScreenManager.Instance.CurrentScreen;
                             GameObject purchasedNote = ScreenManager.GetChild("Canvas", "NoMoreEnergyPopup");
                             purchasedNote.SetActive(true);
                         }
@@ -1128,7 +1119,6 @@ public class TransitionManager : MonoBehaviour
                     }
                     else
                     {
-                        string currentScreen = ScreenManager.Instance.CurrentScreen;
                         GameObject purchasedNote = ScreenManager.GetChild("Canvas", "NoMoreEnergyPopup");
                         purchasedNote.SetActive(true);
                     }
@@ -1178,8 +1168,7 @@ public class TransitionManager : MonoBehaviour
             {
                 ScreenManager.GetChild("SelectWavePanel", "LockedWaveMessage").SetActive(false);
             }
-            // Energy is read but not checked here, so hunting goes ahead with any energy value.
-            int currentEnergy = PlayerPrefs.GetInt("Energy");
+            // Energy is not checked here, so hunting goes ahead with any energy value.
             GameObject defaultControl = transit.dependencies[0];
 			
 			// dependencies[0] must hold the Move that starts the hunt; the interstitial is shown
@@ -1217,158 +1206,158 @@ public class TransitionManager : MonoBehaviour
         {
             PlayerPrefs.SetInt("StateIndex", 1);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
         }
         if (id == "State 2")
         {
             PlayerPrefs.SetInt("StateIndex", 2);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
         }
         if (id == "State 3")
         {
             PlayerPrefs.SetInt("StateIndex", 3);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
         }
         if (id == "State 4")
         {
             PlayerPrefs.SetInt("StateIndex", 4);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
         }
         if (id == "State 5")
         {
             PlayerPrefs.SetInt("StateIndex", 5);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
         }
         if (id == "State 6")
         {
             PlayerPrefs.SetInt("StateIndex", 6);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
         }
         if (id == "State 7")
         {
             PlayerPrefs.SetInt("StateIndex", 7);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
         }
         if (id == "State 8")
         {
             PlayerPrefs.SetInt("StateIndex", 8);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
         }
         if (id == "State 9")
         {
             PlayerPrefs.SetInt("StateIndex", 9);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
         }
         if (id == "State 10")
         {
             PlayerPrefs.SetInt("StateIndex", 10);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
         }
         if (id == "State 11")
         {
             PlayerPrefs.SetInt("StateIndex", 11);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
         }
         if (id == "State 12")
         {
             PlayerPrefs.SetInt("StateIndex", 12);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
         }
         if (id == "State 13")
         {
             PlayerPrefs.SetInt("StateIndex", 13);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
         }
         if (id == "State 14")
         {
             PlayerPrefs.SetInt("StateIndex", 14);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
         }
         if (id == "State 15")
         {
             PlayerPrefs.SetInt("StateIndex", 15);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
         }
         if (id == "State 16")
         {
             PlayerPrefs.SetInt("StateIndex", 16);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
         }
         if (id == "State 17")
         {
             PlayerPrefs.SetInt("StateIndex", 17);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
         }
         if (id == "State 18")
         {
             PlayerPrefs.SetInt("StateIndex", 18);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
         }
         if (id == "State 19")
         {
             PlayerPrefs.SetInt("StateIndex", 19);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
         }
         if (id == "State 20")
         {
             PlayerPrefs.SetInt("StateIndex", 20);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
         }
         if (id == "State 21")
         {
             PlayerPrefs.SetInt("StateIndex", 21);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
         }
         if (id == "State 22")
         {
             PlayerPrefs.SetInt("StateIndex", 22);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
         }
         if (id == "State 23")
         {
             PlayerPrefs.SetInt("StateIndex", 23);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
         }
         if (id == "State 24")
         {
             PlayerPrefs.SetInt("StateIndex", 24);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
         }
         if (id == "State 25")
         {
             PlayerPrefs.SetInt("StateIndex", 25);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
         }
 
         if (id == "State 26")
         {
             PlayerPrefs.SetInt("StateIndex", 26);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
         }
 
         // GState buttons do the same inside the game and also clear the current run before
@@ -1377,7 +1366,7 @@ public class TransitionManager : MonoBehaviour
         {
             PlayerPrefs.SetInt("StateIndex", 1);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
             // Old groups and ducks must be gone before StartInfinity, or the new run would share
             // the scene with the last one.
             ResetInfinity();
@@ -1387,7 +1376,7 @@ public class TransitionManager : MonoBehaviour
         {
             PlayerPrefs.SetInt("StateIndex", 2);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
             ResetInfinity();
             GameObject.FindWithTag("Player").GetComponent<Player>().StartInfinity();
         }
@@ -1395,7 +1384,7 @@ public class TransitionManager : MonoBehaviour
         {
             PlayerPrefs.SetInt("StateIndex", 3);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
             ResetInfinity();
             GameObject.FindWithTag("Player").GetComponent<Player>().StartInfinity();
         }
@@ -1403,7 +1392,7 @@ public class TransitionManager : MonoBehaviour
         {
             PlayerPrefs.SetInt("StateIndex", 4);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
             ResetInfinity();
             GameObject.FindWithTag("Player").GetComponent<Player>().StartInfinity();
         }
@@ -1411,7 +1400,7 @@ public class TransitionManager : MonoBehaviour
         {
             PlayerPrefs.SetInt("StateIndex", 5);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
             ResetInfinity();
             GameObject.FindWithTag("Player").GetComponent<Player>().StartInfinity();
         }
@@ -1419,7 +1408,7 @@ public class TransitionManager : MonoBehaviour
         {
             PlayerPrefs.SetInt("StateIndex", 6);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
             ResetInfinity();
             GameObject.FindWithTag("Player").GetComponent<Player>().StartInfinity();
         }
@@ -1427,7 +1416,7 @@ public class TransitionManager : MonoBehaviour
         {
             PlayerPrefs.SetInt("StateIndex", 7);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
             ResetInfinity();
             GameObject.FindWithTag("Player").GetComponent<Player>().StartInfinity();
         }
@@ -1435,7 +1424,7 @@ public class TransitionManager : MonoBehaviour
         {
             PlayerPrefs.SetInt("StateIndex", 8);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
             ResetInfinity();
             GameObject.FindWithTag("Player").GetComponent<Player>().StartInfinity();
         }
@@ -1443,7 +1432,7 @@ public class TransitionManager : MonoBehaviour
         {
             PlayerPrefs.SetInt("StateIndex", 9);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
             ResetInfinity();
             GameObject.FindWithTag("Player").GetComponent<Player>().StartInfinity();
         }
@@ -1451,7 +1440,7 @@ public class TransitionManager : MonoBehaviour
         {
             PlayerPrefs.SetInt("StateIndex", 10);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
             ResetInfinity();
             GameObject.FindWithTag("Player").GetComponent<Player>().StartInfinity();
         }
@@ -1460,7 +1449,7 @@ public class TransitionManager : MonoBehaviour
         {
             PlayerPrefs.SetInt("StateIndex", 11);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
             ResetInfinity();
             GameObject.FindWithTag("Player").GetComponent<Player>().StartInfinity();
         }
@@ -1469,7 +1458,7 @@ public class TransitionManager : MonoBehaviour
         {
             PlayerPrefs.SetInt("StateIndex", 12);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
             ResetInfinity();
             GameObject.FindWithTag("Player").GetComponent<Player>().StartInfinity();
         }
@@ -1478,7 +1467,7 @@ public class TransitionManager : MonoBehaviour
         {
             PlayerPrefs.SetInt("StateIndex", 13);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
             ResetInfinity();
             GameObject.FindWithTag("Player").GetComponent<Player>().StartInfinity();
         }
@@ -1487,7 +1476,7 @@ public class TransitionManager : MonoBehaviour
         {
             PlayerPrefs.SetInt("StateIndex", 14);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
             ResetInfinity();
             GameObject.FindWithTag("Player").GetComponent<Player>().StartInfinity();
         }
@@ -1496,7 +1485,7 @@ public class TransitionManager : MonoBehaviour
         {
             PlayerPrefs.SetInt("StateIndex", 15);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
             ResetInfinity();
             GameObject.FindWithTag("Player").GetComponent<Player>().StartInfinity();
         }
@@ -1505,7 +1494,7 @@ public class TransitionManager : MonoBehaviour
         {
             PlayerPrefs.SetInt("StateIndex", 16);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
             ResetInfinity();
             GameObject.FindWithTag("Player").GetComponent<Player>().StartInfinity();
         }
@@ -1514,7 +1503,7 @@ public class TransitionManager : MonoBehaviour
         {
             PlayerPrefs.SetInt("StateIndex", 17);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
             ResetInfinity();
             GameObject.FindWithTag("Player").GetComponent<Player>().StartInfinity();
         }
@@ -1523,7 +1512,7 @@ public class TransitionManager : MonoBehaviour
         {
             PlayerPrefs.SetInt("StateIndex", 18);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
             ResetInfinity();
             GameObject.FindWithTag("Player").GetComponent<Player>().StartInfinity();
         }
@@ -1532,7 +1521,7 @@ public class TransitionManager : MonoBehaviour
         {
             PlayerPrefs.SetInt("StateIndex", 19);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
             ResetInfinity();
             GameObject.FindWithTag("Player").GetComponent<Player>().StartInfinity();
         }
@@ -1541,7 +1530,7 @@ public class TransitionManager : MonoBehaviour
         {
             PlayerPrefs.SetInt("StateIndex", 20);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
             ResetInfinity();
             GameObject.FindWithTag("Player").GetComponent<Player>().StartInfinity();
         }
@@ -1550,7 +1539,7 @@ public class TransitionManager : MonoBehaviour
         {
             PlayerPrefs.SetInt("StateIndex", 21);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
             ResetInfinity();
             GameObject.FindWithTag("Player").GetComponent<Player>().StartInfinity();
         }
@@ -1559,7 +1548,7 @@ public class TransitionManager : MonoBehaviour
         {
             PlayerPrefs.SetInt("StateIndex", 22);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
             ResetInfinity();
             GameObject.FindWithTag("Player").GetComponent<Player>().StartInfinity();
         }
@@ -1568,7 +1557,7 @@ public class TransitionManager : MonoBehaviour
         {
             PlayerPrefs.SetInt("StateIndex", 23);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
             ResetInfinity();
             GameObject.FindWithTag("Player").GetComponent<Player>().StartInfinity();
         }
@@ -1577,7 +1566,7 @@ public class TransitionManager : MonoBehaviour
         {
             PlayerPrefs.SetInt("StateIndex", 24);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
             ResetInfinity();
             GameObject.FindWithTag("Player").GetComponent<Player>().StartInfinity();
         }
@@ -1585,7 +1574,7 @@ public class TransitionManager : MonoBehaviour
         {
             PlayerPrefs.SetInt("StateIndex", 25);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
             ResetInfinity();
             GameObject.FindWithTag("Player").GetComponent<Player>().StartInfinity();
         }
@@ -1593,7 +1582,7 @@ public class TransitionManager : MonoBehaviour
         {
             PlayerPrefs.SetInt("StateIndex", 26);
             transit.dependencies[0].GetComponent<InfinityUnlocking>().DisableAllAnimators();
-            ((Behaviour)control.transform.Find("Name").GetComponent<Animator>()).enabled = true;
+            control.transform.Find("Name").GetComponent<Animator>().enabled = true;
             ResetInfinity();
             GameObject.FindWithTag("Player").GetComponent<Player>().StartInfinity();
         }
@@ -1847,7 +1836,7 @@ public class TransitionManager : MonoBehaviour
     /// </summary>
     public void FncLevelBtnPress(Button btn)
     {
-        int index = (int)btn.transform.GetSiblingIndex();
+        int index = btn.transform.GetSiblingIndex();
 
         GameObject control = btn.gameObject;
         ButtonTransition transit = btn.GetComponent<ButtonTransition>(); 

@@ -59,7 +59,7 @@ public class VungleAdsIntegration : MonoBehaviour
       // The shown amount must parse as an int. The display adds TempCoins, or twice TempCoins when
       // it shows 0: 40 shown with TempCoins 40 gives 80.
       int currentCoin = int.Parse(ScreenManager.GetChild("Canvas", "SeasonCompletedMessage").transform.GetChild(1).GetChild(2).GetChild(1).GetComponent<Text>().text);
-      int coin = currentCoin + (currentCoin == 0 ? (1 * 2) : 1) * previousCoin;
+      int coin = currentCoin + (currentCoin == 0 ? 2 : 1) * previousCoin;
       ScreenManager.GetChild("Canvas", "SeasonCompletedMessage").transform.GetChild(1).GetChild(2).GetChild(1).GetComponent<Text>().text = coin.ToString();
       PlayerPrefs.Save();
       

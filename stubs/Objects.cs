@@ -58,9 +58,9 @@ namespace UnityEngine
 			return (Object)MemberwiseClone();
 		}
 
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
-			return Engine.Clone(original, position, rotation);
+			return (T)Engine.Clone(original, position, rotation);
 		}
 
 		// Takes effect at the end of the frame (or once the delay has passed).
