@@ -284,7 +284,8 @@ public static class Scenes
 		Btn(free, "BackButton");
 		Message("CoinsEarnedNotice", free.transform, 2f);
 
-		Btn(energyConfirm, "EnergyConfirmButton", energyConfirm, Popup("NotEnoughCoinsPopup", true), menu);
+		Btn(energyConfirm, "EnergyConfirmButton", energyConfirm);
+		Popup("NotEnoughCoinsPopup", true);
 		Popup("NoMoreEnergyPopup");
 		Popup("GunUpgradePopup", true);
 		foreach (string id in new[] { "LakeUnlockedPopup", "JungleUnlockedPopup", "JungleLockedPopup" })

@@ -253,10 +253,6 @@ public class TransitionManager : MonoBehaviour
         if (id == "EnergyConfirmButton")
         {
             Energy energy = transit.dependencies[0].GetComponent<Energy>();
-            // The confirm button expects three dependencies in this order: Energy counter,
-            // not-enough-coins object, proceed object.
-            GameObject notEnoughCoins = transit.dependencies[1];
-            GameObject proceed = transit.dependencies[2];
             int currentCoins = PlayerPrefs.GetInt("TOTAL_COIN_KEY");
             // A purchase costing exactly the current balance is allowed and leaves zero coins.
             if (currentCoins >= energy.GetCoins())
@@ -278,8 +274,8 @@ public class TransitionManager : MonoBehaviour
             }
             else
             {
-                GameObject purchasedNote = ScreenManager.GetChild("Canvas", "NotEnoughCoinsPopup");
-                purchasedNote.SetActive(true);
+                GameObject notEnoughCoins = ScreenManager.GetChild("Canvas", "NotEnoughCoinsPopup");
+                notEnoughCoins.SetActive(true);
 
             }
         }
@@ -449,9 +445,9 @@ public class TransitionManager : MonoBehaviour
             if (lastLevel < 2)
             {
                 string currentScreen = ScreenManager.Instance.CurrentScreen;
-                GameObject notEnoughCoins = ScreenManager.GetChild("Canvas", "GunUpgradePopup");
-                notEnoughCoins.SetActive(true);
-                notEnoughCoins.GetComponent<Escape>().goBackPanel = currentScreen;
+                GameObject upgradePopup = ScreenManager.GetChild("Canvas", "GunUpgradePopup");
+                upgradePopup.SetActive(true);
+                upgradePopup.GetComponent<Escape>().goBackPanel = currentScreen;
             }
             else
             {
@@ -478,9 +474,9 @@ public class TransitionManager : MonoBehaviour
             if (lastLevel < 2)
             {
                 string currentScreen = ScreenManager.Instance.CurrentScreen;
-                GameObject notEnoughCoins = ScreenManager.GetChild("Canvas", "GunUpgradePopup");
-                notEnoughCoins.SetActive(true);
-                notEnoughCoins.GetComponent<Escape>().goBackPanel = currentScreen;
+                GameObject upgradePopup = ScreenManager.GetChild("Canvas", "GunUpgradePopup");
+                upgradePopup.SetActive(true);
+                upgradePopup.GetComponent<Escape>().goBackPanel = currentScreen;
             }
             else
             {
@@ -649,8 +645,8 @@ public class TransitionManager : MonoBehaviour
                 PlayerPrefs.SetInt("BulletStock", currentBulletStock + cartridge.GetBulletsPurchased());
                 cartridge.Reset();
             
-                GameObject notEnoughCoins = ScreenManager.GetChild("Canvas", "CartrigdesPurchasedPopup");
-                notEnoughCoins.SetActive(true);
+                GameObject purchasedPopup = ScreenManager.GetChild("Canvas", "CartrigdesPurchasedPopup");
+                purchasedPopup.SetActive(true);
             }
             else
             {
@@ -706,8 +702,8 @@ public class TransitionManager : MonoBehaviour
                         }
                         else
                         {
-                            GameObject purchasedNote = ScreenManager.GetChild("Canvas", "NoMoreEnergyPopup");
-                            purchasedNote.SetActive(true);
+                            GameObject noMoreEnergy = ScreenManager.GetChild("Canvas", "NoMoreEnergyPopup");
+                            noMoreEnergy.SetActive(true);
                         }
 
                     }
@@ -791,8 +787,8 @@ public class TransitionManager : MonoBehaviour
                         }
                         else
                         {
-                            GameObject purchasedNote = ScreenManager.GetChild("Canvas", "NoMoreEnergyPopup");
-                            purchasedNote.SetActive(true);
+                            GameObject noMoreEnergy = ScreenManager.GetChild("Canvas", "NoMoreEnergyPopup");
+                            noMoreEnergy.SetActive(true);
                         }
 
                     }
@@ -867,8 +863,8 @@ public class TransitionManager : MonoBehaviour
                         }
                         else
                         {
-                            GameObject purchasedNote = ScreenManager.GetChild("Canvas", "NoMoreEnergyPopup");
-                            purchasedNote.SetActive(true);
+                            GameObject noMoreEnergy = ScreenManager.GetChild("Canvas", "NoMoreEnergyPopup");
+                            noMoreEnergy.SetActive(true);
                         }
 
                     }
@@ -943,8 +939,8 @@ public class TransitionManager : MonoBehaviour
                         }
                         else
                         {
-                            GameObject purchasedNote = ScreenManager.GetChild("Canvas", "NoMoreEnergyPopup");
-                            purchasedNote.SetActive(true);
+                            GameObject noMoreEnergy = ScreenManager.GetChild("Canvas", "NoMoreEnergyPopup");
+                            noMoreEnergy.SetActive(true);
                         }
 
                     }
@@ -1019,8 +1015,8 @@ public class TransitionManager : MonoBehaviour
                         }
                         else
                         {
-                            GameObject purchasedNote = ScreenManager.GetChild("Canvas", "NoMoreEnergyPopup");
-                            purchasedNote.SetActive(true);
+                            GameObject noMoreEnergy = ScreenManager.GetChild("Canvas", "NoMoreEnergyPopup");
+                            noMoreEnergy.SetActive(true);
                         }
 
                     }
@@ -1119,8 +1115,8 @@ public class TransitionManager : MonoBehaviour
                     }
                     else
                     {
-                        GameObject purchasedNote = ScreenManager.GetChild("Canvas", "NoMoreEnergyPopup");
-                        purchasedNote.SetActive(true);
+                        GameObject noMoreEnergy = ScreenManager.GetChild("Canvas", "NoMoreEnergyPopup");
+                        noMoreEnergy.SetActive(true);
                     }
 
                 }
@@ -1187,8 +1183,8 @@ public class TransitionManager : MonoBehaviour
             // asked to put cartridges in.
             if (PlayerPrefs.GetInt("Bag") <= 0)
             {
-                GameObject notEnoughCoins = ScreenManager.GetChild("Canvas", "PutCartridgesPopup");
-                notEnoughCoins.SetActive(true);
+                GameObject putCartridges = ScreenManager.GetChild("Canvas", "PutCartridgesPopup");
+                putCartridges.SetActive(true);
 
             }
             else
@@ -1624,8 +1620,8 @@ public class TransitionManager : MonoBehaviour
             }
             else
             {
-                GameObject notEnough = ScreenManager.GetChild("Canvas", "NoMoreEnergyPopup");
-                notEnough.SetActive(true);
+                GameObject noMoreEnergy = ScreenManager.GetChild("Canvas", "NoMoreEnergyPopup");
+                noMoreEnergy.SetActive(true);
             }
 
             if (VideoAdsIntegration.Instance)
