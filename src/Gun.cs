@@ -291,9 +291,9 @@ public class Gun : MonoBehaviour
 			{
 				ScreenManager.GetChild("HudPanel", "PauseButton").SetActive(false);
 				ScreenManager.GetChild("HudPanel", "FireButton").SetActive(false);
-				// The reload waits one second beyond the fire animation; HUD fire and pause
+				// The reload waits reloadDelay beyond the fire animation; HUD fire and pause
 				// buttons stay hidden until a reload routine turns them back on.
-				Invoke(multipleReload == true ? "BeginReload" : "Reload", fireAnim.length + 1f);
+				Invoke(multipleReload == true ? "BeginReload" : "Reload", fireAnim.length + reloadDelay);
 			}
 
 			// During the slow-motion shot the special bullet is spawned and stored as source so
