@@ -374,8 +374,8 @@ public class Gun : MonoBehaviour
 		{
 			// Loads at most one chamber's worth, one round per reloadAnim length, with the sound
 			// played at the start of each cycle.
-			int temp = bag < chamber ? bag : chamber;
-			for (int i = 0; i < temp; i++)
+			int rounds = bag < chamber ? bag : chamber;
+			for (int i = 0; i < rounds; i++)
 			{
 				if (i == 0)
 				{
@@ -638,14 +638,14 @@ public class Gun : MonoBehaviour
 	{
 		if (bag > 0)
 		{
-			int temp = bag < chamber ? bag : chamber;
-			for (int i = 0; i < temp; i++)
+			int rounds = bag < chamber ? bag : chamber;
+			for (int i = 0; i < rounds; i++)
 			{
 				anim.PlayQueued("ReloadCycle");
 				Invoke("AddSingleAmmo", anim["ReloadCycle"].length * (i + 1));
 				// Scheduled inside the loop, so ReloadEnd runs once per round, all at the same
-				// time after temp cycles.
-				Invoke("ReloadEnd", anim["ReloadCycle"].length * temp);
+				// time after the last cycle.
+				Invoke("ReloadEnd", anim["ReloadCycle"].length * rounds);
 			}
 			isBagEmpty = false;
 		}

@@ -26,7 +26,7 @@ public class Player : MonoBehaviour
   /// <summary>
   /// Seconds left on the clock. Every level start overwrites this value.
   /// </summary>
-  private float elapsed = 60;
+  private float timeLeft = 60;
   public bool isWaveMode = true;
 
   void Start()
@@ -70,7 +70,7 @@ public class Player : MonoBehaviour
 
   public void AddTime(float time)
   {
-    elapsed += time;
+    timeLeft += time;
   }
 
   /// <summary>
@@ -83,7 +83,7 @@ public class Player : MonoBehaviour
     // T adds 300 seconds and Y adds 50 rounds to the current gun.
     if (Input.GetKeyDown(KeyCode.T))
     {
-      elapsed += 300;
+      timeLeft += 300;
     }
 
     if (Input.GetKeyDown(KeyCode.Y))
@@ -93,10 +93,10 @@ public class Player : MonoBehaviour
 
     if (ScreenManager.Started)
     {
-      elapsed -= Time.deltaTime;
+      timeLeft -= Time.deltaTime;
       bulletText.text = gunManager.CurrentGun.ammo.ToString() + " / " + gunManager.CurrentGun.bag.ToString();
       // Minutes and seconds are truncated: 125.7 seconds shows "02 : 05".
-      timeText.text = ((int)(elapsed / 60)).ToString("00") + " : " + ((int)(elapsed % 60)).ToString("00");
+      timeText.text = ((int)(timeLeft / 60)).ToString("00") + " : " + ((int)(timeLeft % 60)).ToString("00");
       coinText.text = PlayerPrefs.GetInt("CURRENT_COINS_KEY").ToString();
       scoreText.text = PlayerPrefs.GetInt("CURRENT_SCORE_KEY").ToString();
 
@@ -117,10 +117,10 @@ public class Player : MonoBehaviour
       }
 
       // Clamped so the clock shows 00 : 00 rather than a negative time.
-      if (elapsed <= 0)
+      if (timeLeft <= 0)
       {
         ScreenManager.Menu();
-        elapsed = 0;
+        timeLeft = 0;
         DisplaySeasonFailedMessage();
       }
       
@@ -198,7 +198,7 @@ public class Player : MonoBehaviour
     SetPlayerPosition(0);
     Variable.Reset();
     Variable.Target = 3;
-    elapsed = 75;
+    timeLeft = 75;
     ScreenManager.GetChild("Canvas", "SeasonCompletedMessage").GetComponent<Deactivator>().enabled = false;
   }
 
@@ -210,7 +210,7 @@ public class Player : MonoBehaviour
     SetPlayerPosition(1);
     Variable.Reset();
     Variable.Target = 5;
-    elapsed = 125;
+    timeLeft = 125;
     ScreenManager.GetChild("Canvas", "SeasonCompletedMessage").GetComponent<Deactivator>().enabled = false;
   }
 
@@ -222,7 +222,7 @@ public class Player : MonoBehaviour
     SetPlayerPosition(2);
     Variable.Reset();
     Variable.Target = 7;
-    elapsed = 175;
+    timeLeft = 175;
     ScreenManager.GetChild("Canvas", "SeasonCompletedMessage").GetComponent<Deactivator>().enabled = false;
   }
 
@@ -234,7 +234,7 @@ public class Player : MonoBehaviour
     SetPlayerPosition(3);
     Variable.Reset();
     Variable.Target = 9;
-    elapsed = 225;
+    timeLeft = 225;
     ScreenManager.GetChild("Canvas", "SeasonCompletedMessage").GetComponent<Deactivator>().enabled = false;
   }
 
@@ -246,7 +246,7 @@ public class Player : MonoBehaviour
     SetPlayerPosition(4);
     Variable.Reset();
     Variable.Target = 11;
-    elapsed = 275;
+    timeLeft = 275;
     ScreenManager.GetChild("Canvas", "SeasonCompletedMessage").GetComponent<Deactivator>().enabled = false;
   }
 
@@ -258,7 +258,7 @@ public class Player : MonoBehaviour
     SetPlayerPosition(5);
     Variable.Reset();
     Variable.Target = 13;
-    elapsed = 325;
+    timeLeft = 325;
     ScreenManager.GetChild("Canvas", "SeasonCompletedMessage").GetComponent<Deactivator>().enabled = false;
   }
 
@@ -274,7 +274,7 @@ public class Player : MonoBehaviour
     SetPlayerPosition(6);
     Variable.Reset();
     Variable.Target = 15;
-    elapsed = 375;
+    timeLeft = 375;
     ScreenManager.GetChild("Canvas", "SeasonCompletedMessage").GetComponent<Deactivator>().enabled = false;
   }
 
@@ -290,7 +290,7 @@ public class Player : MonoBehaviour
     SetPlayerPosition(7);
     Variable.Reset();
     Variable.Target = 17;
-    elapsed = 425;
+    timeLeft = 425;
     ScreenManager.GetChild("Canvas", "SeasonCompletedMessage").GetComponent<Deactivator>().enabled = false;
   }
 
@@ -306,7 +306,7 @@ public class Player : MonoBehaviour
     SetPlayerPosition(8);
     Variable.Reset();
     Variable.Target = 19;
-    elapsed = 475;
+    timeLeft = 475;
     ScreenManager.GetChild("Canvas", "SeasonCompletedMessage").GetComponent<Deactivator>().enabled = false;
   }
 
@@ -322,7 +322,7 @@ public class Player : MonoBehaviour
     SetPlayerPosition(9);
     Variable.Reset();
     Variable.Target = 21;
-    elapsed = 525;
+    timeLeft = 525;
     ScreenManager.GetChild("Canvas", "SeasonCompletedMessage").GetComponent<Deactivator>().enabled = false;
   }
 
@@ -338,7 +338,7 @@ public class Player : MonoBehaviour
     SetPlayerPosition(10);
     Variable.Reset();
     Variable.Target = 23;
-    elapsed = 575;
+    timeLeft = 575;
     ScreenManager.GetChild("Canvas", "SeasonCompletedMessage").GetComponent<Deactivator>().enabled = false;
   }
 
@@ -354,7 +354,7 @@ public class Player : MonoBehaviour
     SetPlayerPosition(11);
     Variable.Reset();
     Variable.Target = 25;
-    elapsed = 180;
+    timeLeft = 180;
     ScreenManager.GetChild("Canvas", "SeasonCompletedMessage").GetComponent<Deactivator>().enabled = false;
   }
 
@@ -397,7 +397,7 @@ public class Player : MonoBehaviour
     Variable.Reset();
     // A stage completes at 10000 kills; otherwise the 300-second clock ends it.
     Variable.Target = 10000;
-    elapsed = 300;
+    timeLeft = 300;
   }
 
   public void Jerk()
@@ -424,8 +424,8 @@ public class Player : MonoBehaviour
 
     DisplaySeasonCompletedMessage();
     int lastLevelUnlocked = PlayerPrefs.GetInt("LastLevelUnlocked");
-    int nextWaveIndex = PlayerPrefs.GetInt("WaveIndex");
-    if (nextWaveIndex == lastLevelUnlocked)
+    int waveIndex = PlayerPrefs.GetInt("WaveIndex");
+    if (waveIndex == lastLevelUnlocked)
     {
       if(lastLevelUnlocked == 1)
       {
@@ -473,8 +473,8 @@ public class Player : MonoBehaviour
     PlayerPrefs.SetInt("CURRENT_SCORE_KEY", 0);
     DisplayAllSeasonsCompletedMessage();
     int lastLevelUnlocked = PlayerPrefs.GetInt("LastLevelUnlocked");
-    int nextWaveIndex = PlayerPrefs.GetInt("WaveIndex");
-    if (nextWaveIndex == lastLevelUnlocked)
+    int waveIndex = PlayerPrefs.GetInt("WaveIndex");
+    if (waveIndex == lastLevelUnlocked)
     {
       lastLevelUnlocked++;
       if(lastLevelUnlocked > 11)
@@ -570,8 +570,8 @@ public class Player : MonoBehaviour
   
   private void Gun2AvailablePopup()
   {
-    GameObject upgradePopup = ScreenManager.GetChild("Canvas", "Gun2AvailablePopup");
-    upgradePopup.SetActive(true);
+    GameObject gun2Popup = ScreenManager.GetChild("Canvas", "Gun2AvailablePopup");
+    gun2Popup.SetActive(true);
   }
 
   /// <summary>
@@ -599,7 +599,7 @@ public class Player : MonoBehaviour
     Variable.Target = waves[lvlId].transform.childCount;
 
     //Level Time
-    elapsed = CalculateLevelTime(lvlId);
+    timeLeft = CalculateLevelTime(lvlId);
 
     ScreenManager.GetChild("Canvas", "SeasonCompletedMessage").GetComponent<Deactivator>().enabled = false;
   }
@@ -609,11 +609,10 @@ public class Player : MonoBehaviour
   {
     // Time is enemies times TimePerEnemy, plus 60 seconds: 5 enemies at 20 give 160. An empty wave
     // gets 0.
-    int enemys = waves[lvlId].transform.childCount;
-    if(enemys  > 0)
+    int enemies = waves[lvlId].transform.childCount;
+    if(enemies  > 0)
     {
-      float time = enemys * ScManager.Instance.TimePerEnemy + 60f;
-      return time;
+      return enemies * ScManager.Instance.TimePerEnemy + 60f;
     }
     return 0f;
   }

@@ -63,8 +63,8 @@ public class VungleAdsIntegration : MonoBehaviour
       ScreenManager.GetChild("Canvas", "SeasonCompletedMessage").transform.GetChild(1).GetChild(2).GetChild(1).GetComponent<Text>().text = coin.ToString();
       PlayerPrefs.Save();
       
-      GameObject seasonCompletPanel = ScreenManager.GetChild("Canvas", "SeasonCompletedMessage");
-      seasonCompletPanel.transform.GetChild(seasonCompletPanel.transform.childCount - 1).GetComponent<Deactivator>().Activate();
+      GameObject seasonCompletedPanel = ScreenManager.GetChild("Canvas", "SeasonCompletedMessage");
+      seasonCompletedPanel.transform.GetChild(seasonCompletedPanel.transform.childCount - 1).GetComponent<Deactivator>().Activate();
     }
     else if(videoCode == 1)
     {
