@@ -392,7 +392,6 @@ public static class Scenes
 		gun.showCrosshair = true;
 		gun.useJerk = true;
 		gun.crosshair = new Texture2D(32, 32);
-		gun.scope = new Texture2D(512, 512);
 		gun.fovs = new int[] { 60, 40, 25, 15 };
 		return gun;
 	}
